@@ -30,7 +30,8 @@ def serve(s):
     f, db, seq = s.makefile('rb'), None, {}
     def send(p, sid=None, wndw=0):
         for k in range(0, len(p), 7992):
-            t = pack('>BBHHBB', 4, k + 7992 >= len(p), len(p[k:k + 7992]) + 8, 0, 1, 0) + p[k:k + 7992]
+            c = p[k:k + 7992]
+            t = pack('>BBHHBB', 4, k + 7992 >= len(p), len(c) + 8, 0, 1, 0) + c
             if sid is not None:
                 seq[sid] = seq.get(sid, 0) + 1
                 t = pack('<BBHIII', 0x53, 8, sid, len(t) + 16, seq[sid], wndw) + t

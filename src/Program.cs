@@ -17,9 +17,8 @@ namespace MARS
         [STAThread]
         static void Main(string[] args)
         {
-            string connectionString = GetConnectionString();
             using (SqlConnection conn =
-              new SqlConnection(connectionString))
+              new SqlConnection(GetConnectionString()))
             using (SqlCommand cmd1 =
               new SqlCommand
               ("select * from person.ContactType", conn))
